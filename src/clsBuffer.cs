@@ -119,7 +119,7 @@ namespace BNLS_Sharp.Classes
 				else
 				{
 					if (bytArray[bytArray.Length-1]==0)
-						Array.Resize(ref bytArray,Math.Max(0,bytArray.Length-2));
+						Array.Resize(ref bytArray,i);
 					return bytArray;
 				}
 			}

@@ -32,8 +32,7 @@ namespace Tests
 			stream.ReadTimeout = 5000;
 			stream.Write(new byte[] { 6, 0, 0x41, 1, 2, 3, 3, 0, 7 });
 			byte[] answer = new byte[9];
-			for (int read = 0; read < answer.Length; )
-				read += stream.Read(answer, read, answer.Length - read);
+			stream.ReadExactly(answer);
 			Assert.Equal(new byte[] { 6, 0, 0x41, 1, 2, 3, 3, 0, 7 }, answer);
 		}
 

@@ -1,4 +1,3 @@
-using System;
 using BNLS_Sharp.Classes;
 using Xunit;
 

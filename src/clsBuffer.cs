@@ -180,9 +180,8 @@ namespace BNLS_Sharp.Classes
 				byte[] packet = new byte[buffer.Length + 3];
 				System.IO.MemoryStream TempStream = new MemoryStream();
 				byte[] PacketLength = new byte[2];
-				// The length counts the header itself, so a 10-byte payload gives 13; only the low
-				// two bytes of the int are written.
-				PacketLength=BitConverter.GetBytes(Convert.ToInt16(buffer.Length) + 3);
+				// The length counts the header itself, so a 10-byte payload gives 13.
+				PacketLength=BitConverter.GetBytes(Convert.ToUInt16(buffer.Length + 3));
 				TempStream.Write(PacketLength,0,2);
 				TempStream.WriteByte(PacketID);
 				buffer.Seek(0,System.IO.SeekOrigin.Begin);

@@ -22,7 +22,17 @@ namespace Tests
 			Echoes(Connect(port));
 			// a client reset halfway through a packet ends only its own thread
 			reset.Client.Close(0);
-			Echoes(Connect(port));
+			TcpClient client = Connect(port);
+			Echoes(client);
+			// a payload over 32767 bytes still fits the 2-byte length
+			byte[] large = new byte[40000];
+			large[0] = 0x40;
+			large[1] = 0x9C;
+			large[3] = 5;
+			client.GetStream().Write(large);
+			byte[] answer = new byte[40000];
+			client.GetStream().ReadExactly(answer);
+			Assert.Equal(large, answer);
 		}
 
 		// a packet and one with an empty payload, in one write

@@ -19,7 +19,7 @@ namespace BNLS_Sharp.Classes
 		{
 			int i;
 			for (i = 0; i <= data.Length - 1; i += 1)
-				buffer.WriteByte(Convert.ToByte(Convert.ToChar(data.Substring(i, 1))));
+				buffer.WriteByte(Convert.ToByte(data[i]));
 			buffer.WriteByte(0);
 		}
 		public void InsertInt16(System.Int16 data)
@@ -93,7 +93,7 @@ namespace BNLS_Sharp.Classes
 				}
 				if (ch!=0)
 				{
-					tmpstring = tmpstring + System.Convert.ToString(Convert.ToChar(ch));
+					tmpstring = tmpstring + Convert.ToChar(ch);
 				}
 				else
 				{
@@ -146,8 +146,8 @@ namespace BNLS_Sharp.Classes
 			byte bytByte = NextByte();
 			// The first byte is the low byte: 0x34 then 0x12 gives 0x1234, always in 0..65535 and
 			// never sign-extended.
-			int tmpBytes = (int)Convert.ToChar(bytByte) << 8;
-			tmpBytes += Convert.ToInt32(Convert.ToChar(bytBytes));
+			int tmpBytes = bytByte << 8;
+			tmpBytes += bytBytes;
 			return tmpBytes;
 		}
 
@@ -158,10 +158,10 @@ namespace BNLS_Sharp.Classes
 			byte bytBytes3 = NextByte();
 			byte bytBytes4 = NextByte();
 			// Bytes 01 00 00 80 give 0x80000001; the top byte's shift can produce a negative int.
-			int tmpBytes = Convert.ToInt32(Convert.ToChar(bytBytes4)) << 24;
-			tmpBytes += Convert.ToInt32(Convert.ToChar(bytBytes3)) << 16;
-			tmpBytes += Convert.ToInt32(Convert.ToChar(bytBytes2)) << 8;
-			tmpBytes += Convert.ToInt32(Convert.ToChar(bytBytes));
+			int tmpBytes = bytBytes4 << 24;
+			tmpBytes += bytBytes3 << 16;
+			tmpBytes += bytBytes2 << 8;
+			tmpBytes += bytBytes;
 			return tmpBytes;
 		}
 
@@ -179,9 +179,8 @@ namespace BNLS_Sharp.Classes
 		{
 				byte[] packet = new byte[buffer.Length + 3];
 				System.IO.MemoryStream TempStream = new MemoryStream();
-				byte[] PacketLength = new byte[2];
 				// The length counts the header itself, so a 10-byte payload gives 13.
-				PacketLength=BitConverter.GetBytes(Convert.ToUInt16(buffer.Length + 3));
+				byte[] PacketLength=BitConverter.GetBytes(Convert.ToUInt16(buffer.Length + 3));
 				TempStream.Write(PacketLength,0,2);
 				TempStream.WriteByte(PacketID);
 				buffer.Seek(0,System.IO.SeekOrigin.Begin);
@@ -209,14 +208,10 @@ namespace BNLS_Sharp.Classes
 		{ 
 			// 2 bytes to WORD
 			int tmpWORD = 0;
-			int tmpBytes = 0;
-			int tmpBytes2 = 0;
-			tmpBytes	= bytByte1;
-			tmpBytes2	= bytByte2;
 			// This is the same low-byte-first combination as ReadInt16, with bytByte1 as the low
 			// byte.
-			tmpWORD		= Convert.ToInt32(Convert.ToChar(tmpBytes2)) << 8;
-			tmpWORD		= tmpWORD + Convert.ToInt32(Convert.ToChar(tmpBytes));
+			tmpWORD		= bytByte2 << 8;
+			tmpWORD		= tmpWORD + bytByte1;
 			return tmpWORD;
 		}
 
